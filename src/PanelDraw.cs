@@ -160,9 +160,7 @@ public class PanelDraw : MonoBehaviour {
 						}
 
 
-						// The lookup subtracts one from the column, so column 0 of row 0 reads
-						// index -1; the bounds check above does not exclude that case.
-						Color x=itemDataList [i].Check[num_5*itemDataList [i].CheckWidth+num_6-1];
+						Color x=itemDataList [i].Check[num_5*itemDataList [i].CheckWidth+num_6];
 					
 						// A fully transparent check pixel means this layer has no region here, so
 						// the search moves on to the next layer; the first layer with an opaque

@@ -1,0 +1,2 @@
+public delegate void Callback();
+public delegate void Callback<T>(T arg1);
