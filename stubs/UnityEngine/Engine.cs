@@ -14,13 +14,13 @@ namespace UnityEngine
 		/// <summary>Runs one frame: Start for new behaviours, Update, coroutines, tweens; then time moves on.</summary>
 		public static void RunFrame()
 		{
-			foreach (MonoBehaviour b in live().Where(b => !b.started))
+			foreach (MonoBehaviour b in live().Where(b => !b.started && !b.destroyed))
 			{
 				b.started = true;
 				b.call("Start");
 			}
 			foreach (MonoBehaviour b in live())
-				if (!b.destroyed)
+				if (b.started && !b.destroyed)
 					b.call("Update");
 			foreach (Coroutine c in coroutines.ToList())
 				if (!c.step())

@@ -49,7 +49,6 @@ namespace UnityEngine
 			scene.Add(this);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value) => active = value;
 		public T AddComponent<T>() where T : Component, new() => attach(new T());
@@ -114,7 +113,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public Transform transform => gameObject.transform;
-		public string tag => gameObject.tag;
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
 		internal override void destroy()
