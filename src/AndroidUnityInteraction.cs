@@ -53,6 +53,7 @@ public class AndroidUnityInteraction : MonoBehaviour {
 		}  
 
 		byte[] data = bundle.bytes;
+		bundle.Dispose ();
 		//解密  
 		byte[] decryptedData = Decryption (data);
 		data = null;  
@@ -109,5 +110,7 @@ public class AndroidUnityInteraction : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		jo.Call (method, args);
+		jo.Dispose ();
+		jc.Dispose ();
 	}
 }

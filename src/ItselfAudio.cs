@@ -106,9 +106,9 @@ public class ItselfAudio : MonoBehaviour {
 
 	//按钮播放
 	public void receiveButton(string t){
-		AudioSource au=gameObject.AddComponent<AudioSource>();
 
 		if(t.Equals("nor")){
+			AudioSource au=gameObject.AddComponent<AudioSource>();
 			//主界面的
 			au.clip=acButtonNormal;
 			au.Play();

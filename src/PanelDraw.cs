@@ -707,6 +707,10 @@ public class PanelDraw : MonoBehaviour {
 			{
 				name="file:///" + Application.persistentDataPath + "/map1/"+Exchange.mapNum+"/item"+Exchange.itemNum.ToString()+"/"+i.ToString()+".png";
 			}
+			else
+			{
+				name="file://" + Application.persistentDataPath + "/map1/"+Exchange.mapNum+"/item"+Exchange.itemNum.ToString()+"/"+i.ToString()+".png";
+			}
 
 			// A saved PNG for this layer replaces the draw texture in place, restoring earlier
 			// painting. The busy-wait blocks the frame until the file has loaded.

@@ -69,7 +69,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads a file path or file:// URL at once, so it is done as soon as it is made.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		string url;
 		public byte[] bytes;
@@ -94,5 +94,8 @@ namespace UnityEngine
 			texture.loadPNG(bytes);
 			Console.WriteLine("image loaded: " + url);
 		}
+
+		/// <summary>The bytes were read whole, so there is no download to release.</summary>
+		public void Dispose() { }
 	}
 }

@@ -108,13 +108,15 @@ namespace UnityEngine
 		public static void Vibrate() => Console.WriteLine("vibrate");
 	}
 
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		string javaName;
 		public AndroidJavaObject(string javaName) => this.javaName = javaName;
 		public T GetStatic<T>(string fieldName) => (T)(object)new AndroidJavaObject(javaName + "." + fieldName);
 		public void Call(string methodName, params object[] args) =>
 			Console.WriteLine("android call: " + javaName + "." + methodName + "(" + string.Join(", ", args) + ")");
+		/// <summary>No Java reference is held here to release.</summary>
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
