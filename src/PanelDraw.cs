@@ -148,31 +148,31 @@ public class PanelDraw : MonoBehaviour {
 						// by the item scale and this panel's x scale.
 						touchStart = touchPoint - (itemDataList [i].P3+v2CurrentItemPosMove);
 						touchStart *=100;
-						long num_5=Mathf.RoundToInt (touchStart.y / itemDataList [i].SCALE / gameObject.transform.localScale.x);
-						long num_6=Mathf.RoundToInt (touchStart.x / itemDataList [i].SCALE / gameObject.transform.localScale.x);
+						long row=Mathf.RoundToInt (touchStart.y / itemDataList [i].SCALE / gameObject.transform.localScale.x);
+						long column=Mathf.RoundToInt (touchStart.x / itemDataList [i].SCALE / gameObject.transform.localScale.x);
 
 						// Touches outside this layer's check texture are skipped before indexing,
 						// so the array lookup below stays in range on the low and high edges of
 						// each row.
-						if(num_5<0||num_5>=itemDataList [i].CheckHeight||num_6<0||num_6>=itemDataList [i].CheckWidth)
+						if(row<0||row>=itemDataList [i].CheckHeight||column<0||column>=itemDataList [i].CheckWidth)
 						{
 							continue;
 						}
 
 
-						Color x=itemDataList [i].Check[num_5*itemDataList [i].CheckWidth+num_6];
+						Color checkPixel=itemDataList [i].Check[row*itemDataList [i].CheckWidth+column];
 					
 						// A fully transparent check pixel means this layer has no region here, so
 						// the search moves on to the next layer; the first layer with an opaque
 						// pixel wins.
-						if(x.a.Equals(0f))
+						if(checkPixel.a.Equals(0f))
 						{
 							continue;
 						}
 						// The colour of the touched check pixel identifies the region; only pixels
 						// whose check colour equals it are painted while this stroke lasts.
 						Messenger.Broadcast ("panelDownToDown");
-						currentCheckColor =x;
+						currentCheckColor =checkPixel;
 						currentCheckIndex = i;
 						isHand = true;
 						touchStart = Vector2.zero;
@@ -293,23 +293,23 @@ public class PanelDraw : MonoBehaviour {
 				// Score: the average filled fraction over all layers maps to 60..100. Example: two
 				// layers at 0.5 and 1.0 average 0.75, giving 0.75*40+60 = 90. With no layers the
 				// average is 0/0, so the score is not defined.
-				double num_7=0;
+				double fillSum=0;
 				for (int i = 1; i <= itemDataList.Count; i++)
 				{
-					double num_10=itemDataList[i-1].Current/(double)itemDataList[i-1].Max;
-					num_7+=num_10;
+					double fill=itemDataList[i-1].Current/(double)itemDataList[i-1].Max;
+					fillSum+=fill;
 				}
-				float num_11=(float)num_7/itemDataList.Count*40+60;
-				int num_13=(int)Mathf.Round(num_11);
+				float score=(float)fillSum/itemDataList.Count*40+60;
+				int roundedScore=(int)Mathf.Round(score);
 				// Current can exceed Max when the white-pixel count in the paint step over-counts,
 				// so the score is capped at 100.
-				currentPoint=num_13>100?100:num_13;
+				currentPoint=roundedScore>100?100:roundedScore;
 
 				if (tinyItem != null) {
 					// Releasing a sticker within 0.5 world units of the done button removes it
 					// from the scene.
-					float num_12=Vector2.Distance(tinyItem.transform.position,buttonDone.transform.position);
-					if(num_12<=0.5f)
+					float distanceToDone=Vector2.Distance(tinyItem.transform.position,buttonDone.transform.position);
+					if(distanceToDone<=0.5f)
 					{
 						if(tinyList.Contains(tinyItem))
 						{
@@ -520,7 +520,7 @@ public class PanelDraw : MonoBehaviour {
 	
 	private void setItemWithHand()
 	{
-		Vector2 v2Change=(Vector2)(Input.mousePosition - mouseSave);
+		Vector2 v2Change=Input.mousePosition - mouseSave;
 		Vector3 v3Change = new Vector3 (v2Change.x,v2Change.y, 0);
 		v3Change /= 100;
 		currentItem.transform.position += v3Change;
@@ -531,52 +531,49 @@ public class PanelDraw : MonoBehaviour {
 	{
 		// Stamps a round brush of radius 18 pixels along the segment from "from" to "to" onto the
 		// background texture, which is treated as 1152 by 768 pixels.
-		bool b = false;
+		bool changed = false;
 		float width = 18f;
 
-		float doubleWidth = width * 2.0f;
 		float distance = 0f;
-		float num16 = width + 1;
-		int num58 = 768;
-		int num59 = 1152;
+		float reach = width + 1;
+		int texHeight = 768;
+		int texWidth = 1152;
 		// The work rectangle is the bounding box of the segment grown by radius+1 and clamped to
 		// the texture, so only pixels the brush can reach are read and written back.
-		int num8 = (int)Mathf.Clamp (Mathf.Min (from.y, to.y) - (float)num16, 0, num58);
-		int num9 = (int)Mathf.Clamp (Mathf.Min (from.x, to.x) - (float)num16, 0, num59);
-		int num10 = (int)Mathf.Clamp (Mathf.Max (from.y, to.y) + (float)num16, 0, num58);
-		int num11 = (int)Mathf.Clamp (Mathf.Max (from.x, to.x) + (float)num16, 0, num59);
+		int yMin = (int)Mathf.Clamp (Mathf.Min (from.y, to.y) - reach, 0, texHeight);
+		int xMin = (int)Mathf.Clamp (Mathf.Min (from.x, to.x) - reach, 0, texWidth);
+		int yMax = (int)Mathf.Clamp (Mathf.Max (from.y, to.y) + reach, 0, texHeight);
+		int xMax = (int)Mathf.Clamp (Mathf.Max (from.x, to.x) + reach, 0, texWidth);
 		
-		int num12 = num11 - num9;
-		int num13 = num10 - num8;
-		float num17 = width * width;
-		float num18 = (width + 1) * (width + 1);
-		Color color = new Color(1,1,1,0);
-		Color[] array11 = bgT2d.GetPixels (num9, num8, num12, num13, 0);
-		Vector2 vector11 = new Vector2 ((float)num9, (float)num8);
-		for (int k = 0; k < num13; k++) {
-			for (int l = 0; l < num12; l++) {
-				Vector2 vector12 = new Vector2 ((float)l, (float)k) + vector11;
+		int blockWidth = xMax - xMin;
+		int blockHeight = yMax - yMin;
+		float reachSquared = (width + 1) * (width + 1);
+		Color[] pixels = bgT2d.GetPixels (xMin, yMin, blockWidth, blockHeight, 0);
+		Vector2 blockOrigin = new Vector2 (xMin, yMin);
+		for (int k = 0; k < blockHeight; k++) {
+			for (int l = 0; l < blockWidth; l++) {
+				Vector2 pixel = new Vector2 (l, k) + blockOrigin;
 				// Distance is measured from pixel centres, hence the half-pixel offset.
-				Vector2 vector13 = vector12 + new Vector2 (0.5f, 0.5f);
-				Vector2 vector14 = Mathfx.NearestPointStrict (from, to, vector13);
-				distance = Vector2.Distance(vector13,vector14);
-				float num37 = (vector13 - vector14).sqrMagnitude;
+				Vector2 pixelCentre = pixel + new Vector2 (0.5f, 0.5f);
+				Vector2 nearest = Mathfx.NearestPointStrict (from, to, pixelCentre);
+				distance = Vector2.Distance(pixelCentre,nearest);
+				float sqrDistance = (pixelCentre - nearest).sqrMagnitude;
 				// Pixels farther than radius+1 from the segment are skipped before the costlier
 				// falloff is worked out.
-				if (num37 < num18) {
+				if (sqrDistance < reachSquared) {
 					if (isEraser) {
 						// The Gauss falloff is scaled by 100 so the lerp weight saturates to the
 						// full colour over most of the brush, leaving only a thin soft edge.
-						num37 = Mathfx.GaussFalloff(distance,width)*100;
-						if (num37 > 0f) {
-							array11 [k * num12 + l] = Color.Lerp (array11 [k * num12 + l], Color.white, num37);
-							b = true;
+						float weight = Mathfx.GaussFalloff(distance,width)*100;
+						if (weight > 0f) {
+							pixels [k * blockWidth + l] = Color.Lerp (pixels [k * blockWidth + l], Color.white, weight);
+							changed = true;
 						}
 					} else {
-						num37 = Mathfx.GaussFalloff(distance,width)*100;
-						if (num37 > 0f) {
-							array11 [k * num12 + l] = Color.Lerp (array11 [k * num12 + l], currentColor, num37);
-							b = true;
+						float weight = Mathfx.GaussFalloff(distance,width)*100;
+						if (weight > 0f) {
+							pixels [k * blockWidth + l] = Color.Lerp (pixels [k * blockWidth + l], currentColor, weight);
+							changed = true;
 						}
 					}
 				}
@@ -585,62 +582,59 @@ public class PanelDraw : MonoBehaviour {
 		}
 		// The texture is uploaded only when at least one pixel changed, since Apply pushes the
 		// whole texture to the GPU.
-		if (b) {
-			bgT2d.SetPixels (num9, num8, num12, num13, array11, 0);
+		if (changed) {
+			bgT2d.SetPixels (xMin, yMin, blockWidth, blockHeight, pixels, 0);
 			bgT2d.Apply ();
 		}
-		array11 = null;
+		pixels = null;
 	}
 
 	private void setColorHand(Vector2 from,Vector2 to)
 	{
-		long num14=0;
+		long newlyFilled=0;
 
-		bool b = false;
+		bool changed = false;
 		// The brush radius is divided by the item scale so it keeps the same on-screen size
 		// however large the item is drawn.
 		float width = 18f/itemDataList [currentCheckIndex].SCALE;
 
-		float doubleWidth = width * 2.0f;
 		float distance = 0f;
-		float num16 = width + 1;
+		float reach = width + 1;
 		
-		int num58 = itemDataList [currentCheckIndex].CheckHeight;
-		int num59 = itemDataList [currentCheckIndex].CheckWidth;
-		int num8 = (int)Mathf.Clamp (Mathf.Min (from.y, to.y) - (float)num16, 0, num58);
-		int num9 = (int)Mathf.Clamp (Mathf.Min (from.x, to.x) - (float)num16, 0, num59);
-		int num10 = (int)Mathf.Clamp (Mathf.Max (from.y, to.y) + (float)num16, 0, num58);
-		int num11 = (int)Mathf.Clamp (Mathf.Max (from.x, to.x) + (float)num16, 0, num59);
+		int texHeight = itemDataList [currentCheckIndex].CheckHeight;
+		int texWidth = itemDataList [currentCheckIndex].CheckWidth;
+		int yMin = (int)Mathf.Clamp (Mathf.Min (from.y, to.y) - reach, 0, texHeight);
+		int xMin = (int)Mathf.Clamp (Mathf.Min (from.x, to.x) - reach, 0, texWidth);
+		int yMax = (int)Mathf.Clamp (Mathf.Max (from.y, to.y) + reach, 0, texHeight);
+		int xMax = (int)Mathf.Clamp (Mathf.Max (from.x, to.x) + reach, 0, texWidth);
 
-		int num12 = num11 - num9;
-		int num13 = num10 - num8;
-		float num17 = width * width;
-		float num18 = (width + 1) * (width + 1);
+		int blockWidth = xMax - xMin;
+		int blockHeight = yMax - yMin;
+		float reachSquared = (width + 1) * (width + 1);
 		
-		Color color = new Color(1,1,1,0);
-		Color[] array11 = itemDataList [currentCheckIndex].BaseDraw.GetPixels (num9, num8, num12, num13, 0);
-		Vector2 vector11 = new Vector2 ((float)num9, (float)num8);
-		for (int k = 0; k < num13; k++) {
-			for (int l = 0; l < num12; l++) {
-				Vector2 vector12 = new Vector2 ((float)l, (float)k) + vector11;
-				Vector2 vector13 = vector12 + new Vector2 (0.5f, 0.5f);
-				Vector2 vector14 = Mathfx.NearestPointStrict (from, to, vector13);
-				distance = Vector2.Distance(vector13,vector14);
-				float num37 = (vector13 - vector14).sqrMagnitude;
+		Color[] pixels = itemDataList [currentCheckIndex].BaseDraw.GetPixels (xMin, yMin, blockWidth, blockHeight, 0);
+		Vector2 blockOrigin = new Vector2 (xMin, yMin);
+		for (int k = 0; k < blockHeight; k++) {
+			for (int l = 0; l < blockWidth; l++) {
+				Vector2 pixel = new Vector2 (l, k) + blockOrigin;
+				Vector2 pixelCentre = pixel + new Vector2 (0.5f, 0.5f);
+				Vector2 nearest = Mathfx.NearestPointStrict (from, to, pixelCentre);
+				distance = Vector2.Distance(pixelCentre,nearest);
+				float sqrDistance = (pixelCentre - nearest).sqrMagnitude;
 
-				if (num37 < num18) {
+				if (sqrDistance < reachSquared) {
 					if (isEraser) {
-						num37 = Mathfx.GaussFalloff(distance,width)*100;
-						if (num37 > 0f) {
-							// Check and draw textures share size, so the window offsets num8/num9
+						float weight = Mathfx.GaussFalloff(distance,width)*100;
+						if (weight > 0f) {
+							// Check and draw textures share size, so the window offsets yMin/xMin
 							// map the window pixel back to the full check texture for the region
 							// test.
-							bool isMatch =itemDataList [currentCheckIndex].Check [(k+num8)*itemDataList[currentCheckIndex].CheckWidth + l+num9].Equals(currentCheckColor);
+							bool isMatch =itemDataList [currentCheckIndex].Check [(k+yMin)*itemDataList[currentCheckIndex].CheckWidth + l+xMin].Equals(currentCheckColor);
 
 							if(isMatch)
 							{
-								array11 [k * num12 + l] = Color.Lerp (array11 [k * num12 + l], Color.white, num37);
-								b = true;
+								pixels [k * blockWidth + l] = Color.Lerp (pixels [k * blockWidth + l], Color.white, weight);
+								changed = true;
 							}
 							else
 							{
@@ -649,19 +643,19 @@ public class PanelDraw : MonoBehaviour {
 						}
 						
 					} else {
-						num37 = Mathfx.GaussFalloff(distance,width)*100;
-						if (num37 > 0f) {
-							bool isMatch =itemDataList [currentCheckIndex].Check [(k+num8)*itemDataList[currentCheckIndex].CheckWidth + l+num9].Equals(currentCheckColor);
+						float weight = Mathfx.GaussFalloff(distance,width)*100;
+						if (weight > 0f) {
+							bool isMatch =itemDataList [currentCheckIndex].Check [(k+yMin)*itemDataList[currentCheckIndex].CheckWidth + l+xMin].Equals(currentCheckColor);
 							if(isMatch)
 							{
 								// Only pixels that are still pure opaque white count as newly
 								// filled; this count feeds Current, which drives the score.
-								if(!array11 [k * num12 + l].a.Equals(0f)&&array11 [k * num12 + l].Equals(Color.white))
+								if(!pixels [k * blockWidth + l].a.Equals(0f)&&pixels [k * blockWidth + l].Equals(Color.white))
 								{
-									num14++;
+									newlyFilled++;
 								}
-								array11 [k * num12 + l] = Color.Lerp (array11 [k * num12 + l], currentColor, num37);
-								b = true;
+								pixels [k * blockWidth + l] = Color.Lerp (pixels [k * blockWidth + l], currentColor, weight);
+								changed = true;
 							}
 							else
 							{
@@ -674,13 +668,13 @@ public class PanelDraw : MonoBehaviour {
 				
 			}
 		}
-		if (b) {
-			itemDataList [currentCheckIndex].BaseDraw.SetPixels (num9, num8, num12, num13, array11, 0);
+		if (changed) {
+			itemDataList [currentCheckIndex].BaseDraw.SetPixels (xMin, yMin, blockWidth, blockHeight, pixels, 0);
 			itemDataList [currentCheckIndex].BaseDraw.Apply ();
 			isHaveColor=true;
-			itemDataList[currentCheckIndex].Current+=num14;
+			itemDataList[currentCheckIndex].Current+=newlyFilled;
 		}
-		array11 = null;
+		pixels = null;
 	}
 	
 	private void moveToScale(GameObject target)
@@ -697,7 +691,7 @@ public class PanelDraw : MonoBehaviour {
 		// Each child must be named line1..lineN in order, since Find is given those names and its
 		// result is used without a null check.
 		for (int i=1; i<=childCount; i++) {
-			Transform temp_5=currentItem.Find("line"+i.ToString());
+			Transform line=currentItem.Find("line"+i.ToString());
 			string name="";
 			if(Application.platform==RuntimePlatform.Android)
 			{
@@ -724,7 +718,7 @@ public class PanelDraw : MonoBehaviour {
 				}
 				else
 				{
-					www.LoadImageIntoTexture(temp_5.Find("draw").GetComponent<SpriteRenderer>().sprite.texture);
+					www.LoadImageIntoTexture(line.Find("draw").GetComponent<SpriteRenderer>().sprite.texture);
 				}
 			}
 			else
@@ -753,8 +747,8 @@ public class PanelDraw : MonoBehaviour {
 			
 			// One ItemData per layer, in child order; savePng writes them back as 1.png, 2.png and
 			// so on in the same order, matching what is read here.
-			ItemData itemData1=new ItemData(itemColorsPNG,p3,currentScale,w,h,texDraw);
-			itemDataList.Add(itemData1);
+			ItemData itemData=new ItemData(itemColorsPNG,p3,currentScale,w,h,texDraw);
+			itemDataList.Add(itemData);
 			
 			// Palette colours are merged over all layers without duplicates and sent to the bottom
 			// panel.
@@ -885,9 +879,9 @@ public class PanelDraw : MonoBehaviour {
 	private void showNormal(bool isShow)
 	{
 		for (int i = 1; i <= currentItem.childCount; i++) {
-			Transform temp_5=currentItem.Find("line"+i.ToString());
-			temp_5.Find("draw").GetComponent<SpriteRenderer>().enabled=!isShow;
-			temp_5.Find("normal").GetComponent<MeshRenderer>().enabled=isShow;
+			Transform line=currentItem.Find("line"+i.ToString());
+			line.Find("draw").GetComponent<SpriteRenderer>().enabled=!isShow;
+			line.Find("normal").GetComponent<MeshRenderer>().enabled=isShow;
 		}
 	}
 	
