@@ -71,8 +71,8 @@ public class ItselfAudio : MonoBehaviour {
 		}
 	}
 	public void setListener(bool b){
-		AudioListener aa = GetComponent<AudioListener> ();
-		aa.enabled = b;
+		AudioListener listener = GetComponent<AudioListener> ();
+		listener.enabled = b;
 	}
 
 	//我爱记单词中的按钮播放
