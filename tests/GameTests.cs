@@ -5,10 +5,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, through the example's scenes, touches and button taps. Item 1's pixel (column,
-/// row) lies at screen (608 + column, 344 + row); its blue region starts at column 32, its red one ends at 31.
+/// One test for each thing the game does, through the example's scenes, touches and button taps. Item 1's pixel
+/// (column, row) lies at screen (608 + column, 344 + row); its blue region starts at column 32, its red one ends at 31.
 /// </summary>
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
 	const string pickYellow = "send panel_down onColor 1";
 	static readonly Color yellow = new Color(1, 1, 0), white = Color.white;
@@ -17,7 +17,7 @@ public class JobTests : IDisposable
 	readonly ItselfAudio audio;
 	readonly AudioManagerScript am;
 
-	public JobTests()
+	public GameTests()
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "colouring-tests");
 		if (Directory.Exists(Application.persistentDataPath))
